@@ -45,4 +45,15 @@ public class PlayModeSelection : MonoBehaviour
 		isOpen = false;
 		gameObject.SetActive(false);
 	}
+
+	/// <summary>
+	/// Handler of the VR (true) and Normal (false) buttons: plays the map from the editor.
+	/// </summary>
+	public void Play(bool vr)
+	{
+		GameManager.Instance.CardboardMode = vr;
+		GameManager.Instance.inEditorMode = true;
+		Close();
+		MapEditorManager.Instance.PlayMap();
+	}
 }

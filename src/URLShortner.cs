@@ -15,6 +15,7 @@ public class URLShortner : MonoBehaviour
     private string LongURL = "https://twitter.com/hashtag/LunarEclipse?src=tren&data_id=tweet%3A648350393878118401";
     
 	public string API_KEY = "YOUR_GOOGLE_API_KEY";
+	public string Endpoint = "https://www.googleapis.com/urlshortener/v1/url";
 
 	/// <summary>
 	/// Returns this, so the caller can set OnComplete after the call. The coroutine reads
@@ -29,7 +30,7 @@ public class URLShortner : MonoBehaviour
 	
 	IEnumerator MakeRequest()
 	{
-		var URL = "https://www.googleapis.com/urlshortener/v1/url?key=" + API_KEY;
+		var URL = Endpoint + "?key=" + API_KEY;
 
 		var bytes = Encoding.ASCII.GetBytes(@"{""longUrl"": """+LongURL+@"""}");
 

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker only; UIMainGameManager.ShowMenuVR finds these objects and activates them.
+/// </summary>
+public class DeadRemover : MonoBehaviour {
+
+}
