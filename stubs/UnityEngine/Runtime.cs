@@ -15,17 +15,18 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static float deltaTime { get; private set; }
-		public static float time { get; private set; }
+		static double s_Time;
+		public static float time { get { return (float)s_Time; } }
 		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance()
 		{
 			deltaTime = Engine.FrameTime * timeScale;
-			time += deltaTime;
+			s_Time += (double)Engine.FrameTime * timeScale;
 			frameCount++;
 		}
-		internal static void Reset() { timeScale = 1f; deltaTime = 0f; time = 0f; frameCount = 0; }
+		internal static void Reset() { timeScale = 1f; deltaTime = 0f; s_Time = 0; frameCount = 0; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
