@@ -135,6 +135,9 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours()) Call(b, "OnLevelWasLoaded", level);
 		}
 
+		/// <summary>Every scene object, active or not (host side).</summary>
+		public static IEnumerable<GameObject> SceneObjects() { return LiveObjects(); }
+
 		internal static IEnumerable<GameObject> LiveObjects()
 		{
 			foreach (GameObject go in s_Objects.ToArray()) if (!go.m_Asset && !go.m_Destroyed) yield return go;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class DungeonScene
+{
+	public static void Build() { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class EditorScene
+{
+	public static void Build() { }
+}
