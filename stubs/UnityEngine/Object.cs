@@ -12,7 +12,12 @@ namespace UnityEngine
 		[SerializeField] string m_Name = "";
 		internal bool m_Destroyed;
 
-		public string name { get { return m_Name; } set { m_Name = value; } }
+		/// <summary>A component's name is its game object's.</summary>
+		public string name
+		{
+			get { Component c = this as Component; return c != null && (object)c.m_GameObject != null ? c.m_GameObject.name : m_Name; }
+			set { Component c = this as Component; if (c != null && (object)c.m_GameObject != null) c.m_GameObject.name = value; else m_Name = value; }
+		}
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }

@@ -162,7 +162,7 @@ namespace UnityEngine
 			float x = p.x / Screen.width * 2f - 1f, y = p.y / Screen.height * 2f - 1f;
 			Transform t = transform;
 			if (orthographic)
-				return new Ray(t.position + t.right * (x * orthographicSize * aspect) + t.up * (y * orthographicSize), t.forward);
+				return new Ray(t.position + t.forward * nearClipPlane + t.right * (x * orthographicSize * aspect) + t.up * (y * orthographicSize), t.forward);
 			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Ray(t.position, t.forward + t.right * (x * h * aspect) + t.up * (y * h));
 		}
