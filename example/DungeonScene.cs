@@ -4,8 +4,8 @@ using Type = EnvironmentEnums.eItemType;
 
 /// <summary>
 /// Scene 2, the dungeon: the generator with its tile and item prefabs, the player with both camera
-/// rigs, the boss AI, deaths, blink, gaze, the game UI, light and ambience.
-/// Sizes are in tile units (a tile is scaled to 3), the player's in world units.
+/// rigs, the boss AI, deaths, blink, gaze, the game UI, light and ambience. Item parts are in tile
+/// units (tiles are scaled to 3), the player's in world units.
 /// </summary>
 public static class DungeonScene
 {

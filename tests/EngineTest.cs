@@ -7,7 +7,12 @@ using Xunit;
 /// <summary>Each test starts on a fresh engine: the engine's state is static.</summary>
 public abstract class EngineTest
 {
-	protected EngineTest() { Engine.Reset(); }
+	protected EngineTest()
+	{
+		Host.Start(null);
+		Prime31.Billing.Reset();
+		UnityEngine.Advertisements.Advertisement.Reset();
+	}
 
 	/// <summary>A scene object holding a new component of T, woken as a scene wakes it.</summary>
 	protected static T Make<T>(string name = null) where T : Component

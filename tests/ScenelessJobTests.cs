@@ -29,7 +29,7 @@ public class ScenelessJobTests : EngineTest
 	[Fact]
 	public void MapDataIsSavedToTheSlotAndReadBack()
 	{
-		GameManager gm = Make<GameManager>();
+		GameManager gm = GameManager.Instance;
 		gm.MapDataSlotIndex = 2;
 		MapSerialisation saved = Make<MapSerialisation>();
 		string data = "1,1,0|3,2,4|5,3,7,90,12,4,4#12,4,4,0,0,0,0#";
@@ -59,7 +59,6 @@ public class ScenelessJobTests : EngineTest
 	[InlineData("0,0,0|1,1,1")]
 	public void BadMapDataGivesTheDefaultMap(string data)
 	{
-		Make<GameManager>();
 		MapSerialisation map = Make<MapSerialisation>();
 		map.DeserialiseFromString(data);
 
