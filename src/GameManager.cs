@@ -16,8 +16,11 @@ public class GameManager : Singleton<GameManager>
 	/// </summary>
 	[System.NonSerialized]
 	public int MapDataSlotIndex = 1;
+	/// <summary>
+	/// The map being played or edited; empty (the default map) until a map is handed on.
+	/// </summary>
 	[System.NonSerialized]
-	public string MapDataString;
+	public string MapDataString = "";
 	[System.NonSerialized]
 	public bool inEditorMode;
 	[System.NonSerialized]
