@@ -12,6 +12,11 @@ public abstract class EngineTest
 		Host.Start(null);
 		Prime31.Billing.Reset();
 		UnityEngine.Advertisements.Advertisement.Reset();
+		ShareScoreController.HasIntent = false;
+		AdLauncher.count = 0;
+		UnityEngine.Analytics.Analytics.Events.Clear();
+		UnityEngine.Cloud.Analytics.UnityAnalytics.Events.Clear();
+		UnityEngine.Cloud.Analytics.UnityAnalytics.AppId = null;
 	}
 
 	/// <summary>A scene object holding a new component of T, woken as a scene wakes it.</summary>
