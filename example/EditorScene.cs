@@ -147,7 +147,7 @@ public static class EditorScene
 		Fields<UILabel>(ui, u, "m_InfoLabel", "m_CoinsLabel");
 		Fields<UIButton>(ui, u, "m_ClearButton");
 		foreach (string b in new[] { "Delete", "Rotate", "Move" }) Host.Set(ui, "m_" + b + "Button", Host.Add<UIButton>(b + "Button", u).gameObject);
-		for (int i = 0; i < Items.Length; i++) if (!Items[i].EndsWith("p")) Host.Add<UIButton>((T)(i + 1) + "Button", u);
+		for (int i = 0; i < Items.Length; i++) if (!Items[i].EndsWith("p") && (T)(i + 1) != T.KEY) Host.Add<UIButton>((T)(i + 1) + "Button", u);
 		Buttons(u, "MenuButton", "SettingsButton", "BossButton", "ShopButton", "PlayButton", "CameraViewButton", "ResetViewButton");
 
 		InfoPopup info = Host.Add<InfoPopup>("InfoPopup", u);
