@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -23,16 +22,5 @@ public abstract class EngineTest
 	protected static T Make<T>(string name = null) where T : Component
 	{
 		return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
-	}
-
-	/// <summary>Sets a serialized field as a scene's saved value would.</summary>
-	protected static void Set(object target, string field, object value)
-	{
-		for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new System.MissingFieldException(target.GetType().Name, field);
 	}
 }

@@ -73,7 +73,7 @@ public class ScenelessJobTests : EngineTest
 	{
 		UILabel coinsLabel = Make<UILabel>();
 		GameObject ui = new GameObject("UIEditorManager");
-		Engine.Build(() => Set(ui.AddComponent<UIEditorManager>(), "m_CoinsLabel", coinsLabel));
+		Engine.Build(() => Host.Set(ui.AddComponent<UIEditorManager>(), "m_CoinsLabel", coinsLabel));
 		CurrencyEditorManager wallet = Make<CurrencyEditorManager>();
 		Assert.Equal(200, wallet.CoinsAvailable);
 
