@@ -52,6 +52,7 @@ public class DungeonTests : EngineTest
 	public void TheBossPondersAndListensOnItsTimersTowardRandomTiles()
 	{
 		Dungeon.Play(false, "4,0,0");
+		GameManager.Instance.hasGameStarted = true;	// no gaze start walks the player back
 		Dungeon.Player.transform.position = Vector3.right * 500f;	// out of sight
 		AIManager ai = AIManager.Instance;
 		Host.Execute("frames 15");

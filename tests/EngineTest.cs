@@ -9,6 +9,7 @@ public abstract class EngineTest
 	protected EngineTest()
 	{
 		Host.Start(null);
+		Random.InitState(1);
 		Prime31.Billing.Reset();
 		UnityEngine.Advertisements.Advertisement.Reset();
 		ShareScoreController.HasIntent = false;

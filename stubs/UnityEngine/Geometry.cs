@@ -90,7 +90,10 @@ namespace UnityEngine
 	/// <summary>Random numbers from one shared generator.</summary>
 	public static class Random
 	{
-		static readonly System.Random s_Rng = new System.Random();
+		static System.Random s_Rng = new System.Random();
+
+		/// <summary>Starts the sequence again from a seed, so a run can be repeated.</summary>
+		public static void InitState(int seed) { s_Rng = new System.Random(seed); }
 
 		/// <summary>A number in [0, 1], both ends included.</summary>
 		public static float value { get { return s_Rng.Next(0, 16777217) / 16777216f; } }
