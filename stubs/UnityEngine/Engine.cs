@@ -334,11 +334,6 @@ namespace UnityEngine
 			s_Invokes.RemoveAll(e => e.target == b && (method == null || e.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour b, string method)
-		{
-			return s_Invokes.Exists(e => e.target == b && e.method == method);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in s_Invokes.ToArray())

@@ -78,7 +78,6 @@ namespace UnityEngine
 		static Mesh s_Cube;
 
 		public Vector2[] uv { get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = (Vector2[])value.Clone(); } }
-		public int vertexCount { get { return m_Uv.Length; } }
 		internal override Object CloneObject() { Mesh m = new Mesh(); m.m_Uv = (Vector2[])m_Uv.Clone(); return m; }
 
 		/// <summary>The built-in cube: 24 vertices, four a face, each face's uvs spanning 0..1.</summary>
@@ -137,17 +136,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop;
 		/// <summary>What was last played, with its volume, and when (scaled time).</summary>
 		public AudioClip lastPlayed;
 		public float lastVolume, lastPlayTime;
 
-		public bool isPlaying { get { return lastPlayed != null && Time.time >= lastPlayTime; } }
 		public void Play() { Played(clip, volume, 0f); }
-		public void PlayDelayed(float delay) { Played(clip, volume, delay); }
 		public void PlayOneShot(AudioClip c) { Played(c, volume, 0f); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { Played(c, volume * volumeScale, 0f); }
-		public void Stop() { lastPlayed = null; }
 		void Played(AudioClip c, float v, float delay) { lastPlayed = c; lastVolume = v; lastPlayTime = Time.time + delay; }
 	}
 
@@ -170,18 +165,10 @@ namespace UnityEngine
 		public void Play(string state, int layer, float normalizedTime) { m_State = state; }
 		public void CrossFade(string state, float transitionDuration) { m_State = state; }
 		public void SetTrigger(string name) { Triggers.Add(name); }
-		public void ResetTrigger(string name) { Triggers.Remove(name); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { m_Name = m_State }; }
 	}
 
-	public class ParticleEmitter : Component
-	{
-		public bool emit = true;
-		public int emitted;
-		public void Emit() { emitted++; }
-		public void Emit(int count) { emitted += count; }
-		public void ClearParticles() { emitted = 0; }
-	}
+	public class ParticleEmitter : Component { }
 
 	public class ParticleRenderer : Renderer { }
 
@@ -190,6 +177,5 @@ namespace UnityEngine
 		public static bool fog;
 		public static float fogDensity = 0.01f;
 		public static Color fogColor = Color.gray;
-		public static Color ambientLight = Color.gray;
 	}
 }

@@ -73,7 +73,6 @@ namespace UnityEngine
 			long key = System.Math.Min(a, b) * 64L + System.Math.Max(a, b);
 			if (ignore) s_Ignored.Add(key); else s_Ignored.Remove(key);
 		}
-		public static bool GetIgnoreLayerCollision(int a, int b) { return s_Ignored.Contains(System.Math.Min(a, b) * 64L + System.Math.Max(a, b)); }
 
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }

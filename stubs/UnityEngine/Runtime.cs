@@ -45,7 +45,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly bool[] s_Held = new bool[3], s_Down = new bool[3], s_Up = new bool[3];
-		static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>(), s_Keys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>(), s_Keys = new HashSet<KeyCode>();
 		static readonly List<Touch> s_Touches = new List<Touch>();
 		static float s_Scroll;
 
@@ -53,8 +53,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int b) { return s_Held[b]; }
 		public static bool GetMouseButtonDown(int b) { return s_Down[b]; }
 		public static bool GetMouseButtonUp(int b) { return s_Up[b]; }
-		public static bool GetKey(KeyCode k) { return s_Keys.Contains(k); }
-		public static bool GetKeyDown(KeyCode k) { return s_KeysDown.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return s_KeysUp.Contains(k); }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? s_Scroll : 0f; }
 		public static int touchCount { get { return s_Touches.Count; } }
@@ -69,7 +67,7 @@ namespace UnityEngine
 		}
 		public static void SetKey(KeyCode k, bool down)
 		{
-			if (down) { s_Keys.Add(k); s_KeysDown.Add(k); }
+			if (down) s_Keys.Add(k);
 			else if (s_Keys.Remove(k)) s_KeysUp.Add(k);
 		}
 		public static void SetScroll(float delta) { s_Scroll = delta; }
@@ -79,7 +77,7 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			Array.Clear(s_Down, 0, 3); Array.Clear(s_Up, 0, 3);
-			s_KeysDown.Clear(); s_KeysUp.Clear(); s_Scroll = 0f; s_Touches.Clear();
+			s_KeysUp.Clear(); s_Scroll = 0f; s_Touches.Clear();
 		}
 		internal static void Reset()
 		{
@@ -113,8 +111,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { s_Values[key] = value; }
 		public static void SetFloat(string key, float value) { s_Values[key] = value; }
 		public static void SetString(string key, string value) { s_Values[key] = value; }
-		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { s_Values.Remove(key); }
 		public static void DeleteAll() { s_Values.Clear(); }
 
 		public static void Save()
@@ -162,7 +158,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 		public static void LogException(Exception e) { Console.Error.WriteLine(e); }
 		/// <summary>Nothing is drawn.</summary>
