@@ -173,11 +173,7 @@ public static class DungeonScene
 				if (type == Type.DOOR_LOCKED) door.SecondaryObject3D = Model("Lock", t, new Vector3(0f, 0.4f, 0.05f), Vector3.one * 0.1f);
 				else
 				{
-					BoxCollider trigger = Host.Add<BoxCollider>("DoorTrigger", t);
-					trigger.isTrigger = true;
-					trigger.center = new Vector3(0f, 0.5f, 0f);
-					Host.Set(trigger.gameObject.AddComponent<EnvironmentItemDoorTrigger>(), "m_doorItem", door);
-					door.Trigger = trigger.gameObject;
+					Host.Set(Trigger(door, "DoorTrigger").AddComponent<EnvironmentItemDoorTrigger>(), "m_doorItem", door);
 				}
 				return door;
 			case Type.PENDULUM:
@@ -204,14 +200,15 @@ public static class DungeonScene
 				key.SecondaryObject3D = Model("Gem", t, new Vector3(0f, 0.35f, 0f), Vector3.one * 0.1f);
 				return key;
 			case Type.PROJECTILE:
-				BoxCollider shot = Host.Add<BoxCollider>("ProjectileCollider", t);
-				shot.isTrigger = true;
-				shot.size = Vector3.one * 0.1f;
-				shot.gameObject.layer = Layer("ProjectileColliders");
-				return go.AddComponent<EnvironmentItemRotatable>();
+				EnvironmentItemRotatable turret = go.AddComponent<EnvironmentItemRotatable>();
+				Trigger(turret, "ProjectileCollider").layer = Layer("ProjectileColliders");
+				return turret;
 			case Type.ENTRANCE:
-			case Type.EXIT:
 				return go.AddComponent<EnvironmentItemRotatable>();
+			case Type.EXIT:
+				EnvironmentItemRotatable exit = go.AddComponent<EnvironmentItemRotatable>();
+				Trigger(exit, "ExitTrigger");
+				return exit;
 			case Type.ARCH: return go.AddComponent<EnvironmentItemEdged>();
 			case Type.CEALING:
 				EnvironmentItem ceiling = go.AddComponent<EnvironmentItem>();
@@ -221,7 +218,18 @@ public static class DungeonScene
 		EnvironmentItem plain = go.AddComponent<EnvironmentItem>();
 		plain.removeFloor = type == Type.TRAP_DOOR || type == Type.WATER || type == Type.VOID;
 		plain.removeBottomFloor = type == Type.VOID;
+		if (type == Type.SPIKES || type == Type.SPIKES_TIMED || type == Type.TRAP_DOOR) Trigger(plain, "Trigger");
 		return plain;
+	}
+
+	/// <summary>An item's trigger: a collider only, over its tile, that the player or the boss walks into.</summary>
+	static GameObject Trigger(EnvironmentItem item, string name)
+	{
+		BoxCollider trigger = Host.Add<BoxCollider>(name, item.transform);
+		trigger.isTrigger = true;
+		trigger.center = new Vector3(0f, 0.5f, 0f);
+		item.Trigger = trigger.gameObject;
+		return item.Trigger;
 	}
 
 	/// <summary>The boss prefab: AI path, sound, animation, bob and body on the root; model with its Animator, and shadow.</summary>

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// On the player: where it starts, which tile it stands on and faces, turning to the attacking
-/// boss and dying.
+/// On the player: where it starts, which tile it stands on and faces, walking a tile per tap,
+/// walking onto traps and the exit, turning to the attacking boss and dying.
 /// </summary>
 public class PlayerController : MonoBehaviour
 {
@@ -13,16 +13,25 @@ public class PlayerController : MonoBehaviour
 
 	public bool IsDead { get; private set; }
 
+	/// <summary>
+	/// How loud a step is to the boss (AIManager.SetSound).
+	/// </summary>
+	[SerializeField] private float m_StepVolume = 1f;
+
 	private EnvironmentTile m_StartTile;
 	private bool m_IsFacingBoss;
 
 	/// <summary>
-	/// Records the tile the game starts on and turns the player to the given yaw in degrees.
+	/// Records the tile the game starts on and turns the player to the given yaw in degrees; the
+	/// player waits one tile behind it, outside the entrance, at its own height.
 	/// </summary>
 	public void SetStartPosition(EnvironmentTile tile, float yaw)
 	{
 		m_StartTile = tile;
 		transform.rotation = Quaternion.Euler(0, yaw, 0);
+		Vector3 outside = tile.transform.position - transform.forward * EnvironmentGenerator.Instance.TileScaler;
+		outside.y = transform.position.y;
+		transform.position = outside;
 	}
 
 	/// <summary>
@@ -38,6 +47,84 @@ public class PlayerController : MonoBehaviour
 		Vector3 target = m_StartTile.transform.position;
 		target.y = transform.position.y;
 		LeanTween.move(gameObject, target, 1.0f).setEase(LeanTweenType.easeInOutQuad);
+	}
+
+	/// <summary>
+	/// The view's facing: the head in cardboard mode, the player otherwise.
+	/// </summary>
+	private Transform View
+	{
+		get { return GameManager.Instance.CardboardMode ? Cardboard.SDK.GetComponentInChildren<CardboardHead>().transform : transform; }
+	}
+
+	/// <summary>
+	/// A tap (mouse button 0) once the game has started walks the player to the tile it faces, under
+	/// a blink; not while dead, blinking or in a menu, nor off the grid or through a solid collider.
+	/// </summary>
+	private void Update()
+	{
+		if (!GameManager.Instance.hasGameStarted || IsDead || !Input.GetMouseButtonDown(0))
+			return;
+		BlinkEffect blink = FindObjectOfType<BlinkEffect>();
+		if (blink.Blinking || Time.timeScale == 0 || UIMainGameManager.Instance.isMenuVROpen)
+			return;
+
+		int x, y;
+		GetGridIndsFaceDir(out x, out y);
+		EnvironmentTile tile = EnvironmentGenerator.Instance.GetTileAt(x, y);
+		if (tile == null)
+			return;
+
+		Vector3 target = tile.transform.position;
+		target.y = transform.position.y;
+		Vector3 step = target - transform.position;
+		// Walls, border walls and door panels block; triggers, the gaze layer and the player don't.
+		int mask = ~(1 << LayerMask.NameToLayer("Player") | 1 << LayerMask.NameToLayer("LookTimerCollisionObjects"));
+		foreach (RaycastHit hit in Physics.RaycastAll(transform.position + Vector3.up, step, step.magnitude, mask))
+			if (!hit.collider.isTrigger)
+				return;
+
+		blink.Blink();
+		// The blink covers the view fully at one second, half way through this move.
+		LeanTween.move(gameObject, target, 1.0f).setDelay(0.5f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(Stepped);
+	}
+
+	/// <summary>
+	/// After a step the boss's graph is marked around the player and the boss may hear it.
+	/// </summary>
+	private void Stepped()
+	{
+		AIManager.Instance.UpdatePlayerPosition();
+		AIManager.Instance.SetSound(m_StepVolume);
+	}
+
+	/// <summary>
+	/// Walking into an item's trigger: traps kill, the exit wins.
+	/// </summary>
+	private void OnTriggerEnter(Collider other)
+	{
+		foreach (EnvironmentItem item in FindObjectsOfType<EnvironmentItem>())
+		{
+			if (item.Trigger != other.gameObject)
+				continue;
+
+			switch (item.Type)
+			{
+				case EnvironmentEnums.eItemType.SPIKES:
+				case EnvironmentEnums.eItemType.SPIKES_TIMED:
+					DeathManager.Instance.DeathBySpikes();
+					break;
+				case EnvironmentEnums.eItemType.TRAP_DOOR:
+					DeathManager.Instance.DeathByTrapDoor(item.transform);
+					break;
+				case EnvironmentEnums.eItemType.PROJECTILE:
+					DeathManager.Instance.DeathByFireball();
+					break;
+				case EnvironmentEnums.eItemType.EXIT:
+					DeathManager.Instance.Win(item.transform);
+					break;
+			}
+		}
 	}
 
 	/// <summary>
@@ -59,7 +146,7 @@ public class PlayerController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The cell next to the current tile along the world axis nearest the player's forward; it can
+	/// The cell next to the current tile along the world axis nearest the view's forward; it can
 	/// fall outside the grid. (-1, -1) when there is no current tile.
 	/// </summary>
 	public void GetGridIndsFaceDir(out int x, out int y)
@@ -73,7 +160,7 @@ public class PlayerController : MonoBehaviour
 
 		x = (int)tile.TileRef.x;
 		y = (int)tile.TileRef.y;
-		Vector3 forward = transform.forward;
+		Vector3 forward = View.forward;
 		if (Mathf.Abs(forward.x) >= Mathf.Abs(forward.z))
 			x += forward.x >= 0 ? 1 : -1;
 		else

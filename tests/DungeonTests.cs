@@ -176,7 +176,7 @@ public class DungeonTests : EngineTest
 		Assert.False(Dungeon.Player.IsDead);
 		Host.Execute("frames 31");
 		Assert.True(Dungeon.Player.IsDead);
-		Assert.True(Vector3.Distance(death == "DeathByTrapDoor" ? pit.position : Vector3.zero, Dungeon.Player.transform.position) < 0.1f);
+		Assert.True(Vector3.Distance(death == "DeathByTrapDoor" ? pit.position : new Vector3(-16.5f, 0f, -13.5f), Dungeon.Player.transform.position) < 0.1f);
 
 		kill();
 		deaths.Win(pit);

@@ -81,21 +81,28 @@ namespace UnityEngine
 			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
 		}
 
-		/// <summary>The nearest enabled collider of an active object in the mask; boxes the ray starts inside are not hit.</summary>
+		/// <summary>The nearest of RaycastAll's hits.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
 		{
 			hit = new RaycastHit();
-			float best = maxDistance;
+			foreach (RaycastHit h in RaycastAll(ray.origin, ray.direction, maxDistance, layerMask))
+				if (hit.collider == null || h.distance <= hit.distance) hit = h;
+			return hit.collider != null;
+		}
+
+		/// <summary>Every enabled collider of an active object in the mask along the ray; boxes the ray starts inside are not hit.</summary>
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			Ray ray = new Ray(origin, direction);
+			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in Engine.Colliders())
 			{
-				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
 				float d;
-				if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > best) continue;
-				best = d;
-				hit = new RaycastHit { collider = c, point = ray.GetPoint(d), distance = d };
+				if ((layerMask & (1 << c.gameObject.layer)) != 0 && !b.Contains(origin) && b.IntersectRay(ray, out d) && d <= maxDistance)
+					hits.Add(new RaycastHit { collider = c, point = ray.GetPoint(d), distance = d });
 			}
-			return hit.collider != null;
+			return hits.ToArray();
 		}
 
 		/// <summary>
