@@ -5,7 +5,7 @@ using UnityEngine;
 using T = MapEnums.eItemType;
 
 /// <summary>
-/// Scene 1, the map editor: the editor's managers, its grid below the camera, the tile and item
+/// Scene 1, the map editor: the editor's managers, its grid centred on the camera, the tile and item
 /// prefabs, prices, the UI with its menus and popups, the shop and ads.
 /// </summary>
 public static class EditorScene
@@ -20,7 +20,7 @@ public static class EditorScene
 	static readonly float[] Prices = { 5, 10, 20, 15, 20, 40, 10, 15, 35, 10, 15, 30, 10, 200, 400, 25 };
 	const string Edged = " WALL ARCH ", Floor = " SPIKES SPIKES_TIMED WATER TRAP_DOOR ";
 
-	/// <summary>Builds the editor scene; the grid lies below the camera, 8 units out on the centre line of its reset (side) view.</summary>
+	/// <summary>Builds the editor scene; the grid is centred on the camera's reset position, where the centre lines of both views meet it.</summary>
 	public static void Build()
 	{
 		LayerMask gridMask = 1 << Host.GridLayer;
@@ -31,7 +31,6 @@ public static class EditorScene
 		MapEditorManager editor = Host.Add<MapEditorManager>("MapEditorManager");
 		Transform et = editor.transform;
 		MapGrid grid = Host.Add<MapGrid>("MapGrid", et);
-		grid.transform.position = Quaternion.Euler(45f, -45f, 0f) * Vector3.forward * 8f;
 		Host.Set(editor, "m_MapGrid", grid);
 		Host.Set(editor, "camera", cam);
 		Host.Set(editor, "m_GridCollisionLayerMask", gridMask);
@@ -56,7 +55,6 @@ public static class EditorScene
 		Host.Set(camManager, "m_GridCollisionLayerMask", gridMask);
 		Host.Set(camManager, "camera", cam);
 		Host.Add<CurrencyEditorManager>("CurrencyEditorManager");
-		Host.Add<ShareScoreController>("ShareScoreController");
 		Host.Add<AdManager>("AdManager");
 		BuildUI();
 	}

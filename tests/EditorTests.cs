@@ -345,20 +345,28 @@ public class EditorTests : EngineTest
 	}
 
 	[Fact]
+	public void AHandedInMapOpensInTheEditor()
+	{
+		Run("send ShareScoreController ReceiveIntent 0,0,0|1,1,1|3,0,9,180,0,0,0#4,9,0,0,0,0,0#2,9,9,0,0,0,0#5,6,6,0,0,0,0#", "load 1", "frames 2");
+
+		Assert.NotNull(Item(6, 6, T.WALL));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void SavingToASlotAndLoadingFromItWithEmptySlotsDisabled()
 	{
 		OpenEditor();
 		Place("WALL", 5, 5);
 		Run("send UIEditorManager ShowMapSlots SAVE");
 		MapSlots slots = Object.FindObjectOfType<MapSlots>();
-		slots.MapSlotItems[1].Select();
+		Run("send MapSlotItem(Clone)#2 Select");
 		Assert.False(Shown("MapSlots"));
 		Assert.NotEqual("", PlayerPrefs.GetString("mapData_slot_2"));
 
 		Run("send MapEditorManager ClearMap TEN", "send UIEditorManager ShowMapSlots LOAD");
 		Assert.Equal(new[] { false, true, false, false, false, false }, slots.MapSlotItems.Select(i => ((UIButton)Host.Get(i, "m_ItemButton")).isEnabled));
-		slots.MapSlotItems[1].Select();
-		Run("frames 1");
+		Run("send MapSlotItem(Clone)#2 Select", "frames 1");
 		Assert.NotNull(Item(5, 5, T.WALL));
 		Assert.Equal(2, GameManager.Instance.MapDataSlotIndex);
 		Assert.Empty(Engine.Errors);
@@ -463,6 +471,10 @@ public class EditorTests : EngineTest
 		Assert.True(Cam.transform.position.magnitude > 1f);
 		Assert.False(CameraEditorManager.Instance.isPanning);
 		Assert.Equal(200, Coins);
+		Run("send CameraEditorManager SwitchCameraView", "frames 30");
+		RaycastHit hit;
+		Assert.True(Physics.Raycast(Cam.ScreenPointToRay(new Vector3(640f, 360f)), out hit, Mathf.Infinity, 1 << Host.GridLayer));	// TOP looks at the grid too
+		Run("send CameraEditorManager SwitchCameraView", "frames 30");
 
 		Run("down 640 360 2", "move 580 360", "up 580 360 2", "frames 30");
 		Assert.Equal(225f, Cam.transform.eulerAngles.y, 1);

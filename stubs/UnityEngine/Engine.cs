@@ -295,13 +295,16 @@ namespace UnityEngine
 			MethodInfo[] ms = Methods(target.GetType(), name);
 			if (ms.Length == 0) return false;
 			MethodInfo m = Array.Find(ms, x => x.GetParameters().Length == (arg == null ? 0 : 1)) ?? ms[0];
-			object[] args = null;
-			if (m.GetParameters().Length == 1)
+			Guard(() =>
 			{
-				Type pt = m.GetParameters()[0].ParameterType;
-				args = new object[] { arg == null || pt.IsInstanceOfType(arg) ? arg : Convert(arg, pt) };
-			}
-			Guard(() => m.Invoke(target, args));
+				object[] args = null;
+				if (m.GetParameters().Length == 1)
+				{
+					Type pt = m.GetParameters()[0].ParameterType;
+					args = new object[] { arg == null || pt.IsInstanceOfType(arg) ? arg : Convert(arg, pt) };
+				}
+				m.Invoke(target, args);
+			});
 			return true;
 		}
 
