@@ -80,12 +80,11 @@ public class AIPath : MonoBehaviour
 
 namespace Pathfinding
 {
-	/// <summary>A flat grid of width x depth square nodes around <see cref="center"/>.</summary>
+	/// <summary>A flat grid of width x depth square nodes around the origin.</summary>
 	public class GridGraph
 	{
 		public int width, depth;
 		public float nodeSize = 1f;
-		public Vector3 center;
 		/// <summary>World size of the grid on x and z.</summary>
 		public Vector2 unclampedSize;
 		/// <summary>Tag of each node, index z * width + x; null until scanned.</summary>
@@ -100,7 +99,7 @@ namespace Pathfinding
 		/// <summary>World position of the centre of node (x, z).</summary>
 		public Vector3 NodePosition(int x, int z)
 		{
-			return center + new Vector3((x + 0.5f) * nodeSize - unclampedSize.x / 2f, 0f, (z + 0.5f) * nodeSize - unclampedSize.y / 2f);
+			return new Vector3((x + 0.5f) * nodeSize - unclampedSize.x / 2f, 0f, (z + 0.5f) * nodeSize - unclampedSize.y / 2f);
 		}
 	}
 

@@ -23,7 +23,7 @@ namespace UnityEngine
 		static readonly List<GameObject> s_Objects = new List<GameObject>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> s_DestroyQueue = new List<Object>();
 		static readonly Dictionary<string, MethodInfo[]> s_Methods = new Dictionary<string, MethodInfo[]>();
 		static bool s_Building, s_InFrame;
 		static int s_PendingLevel = -1;
@@ -103,12 +103,11 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
-			foreach (KeyValuePair<Object, float> pair in s_DestroyQueue.ToArray())
-				if (pair.Value <= Time.time + 1e-4f)
-				{
-					s_DestroyQueue.Remove(pair);
-					DestroyNow(pair.Key);
-				}
+			foreach (Object obj in s_DestroyQueue.ToArray())
+			{
+				s_DestroyQueue.Remove(obj);
+				DestroyNow(obj);
+			}
 			if (s_PendingLevel >= 0)
 			{
 				int level = s_PendingLevel;
@@ -129,7 +128,7 @@ namespace UnityEngine
 			if (!s_Scenes.TryGetValue(level, out builder)) throw new ArgumentException("No scene " + level + " is registered");
 			foreach (GameObject go in s_Objects.ToArray())
 				if (go.transform.parent == null && !go.m_Kept && !go.m_Destroyed) DestroyNow(go);
-			s_DestroyQueue.RemoveAll(p => !p.Key);
+			s_DestroyQueue.RemoveAll(o => !o);
 			Application.loadedLevel = level;
 			Build(builder);
 			foreach (MonoBehaviour b in Behaviours()) Call(b, "OnLevelWasLoaded", level);
@@ -230,9 +229,9 @@ namespace UnityEngine
 			else Sleep(b);
 		}
 
-		internal static void QueueDestroy(Object obj, float delay)
+		internal static void QueueDestroy(Object obj)
 		{
-			s_DestroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+			s_DestroyQueue.Add(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -384,7 +383,6 @@ namespace UnityEngine
 				if (!more) { c.stack.Pop(); continue; }
 				object y = top.Current;
 				if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
-				if (y is WaitForSeconds) ((WaitForSeconds)y).due = Time.time + ((WaitForSeconds)y).seconds;
 				c.wait = y;
 				c.frame = Time.frameCount;
 				return;
@@ -396,7 +394,6 @@ namespace UnityEngine
 		static bool Ready(object wait)
 		{
 			if (wait is WWW) return ((WWW)wait).isDone;
-			if (wait is WaitForSeconds) return Time.time + 1e-4f >= ((WaitForSeconds)wait).due;
 			if (wait is Coroutine) return ((Coroutine)wait).done;
 			return true;
 		}
@@ -411,12 +408,5 @@ namespace UnityEngine
 		internal object wait;
 		internal bool done;
 		internal int frame;
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float seconds;
-		internal float due;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 }

@@ -38,9 +38,6 @@ namespace UnityEngine
 				new Vector3(MathF.Max(hi.x, p.x), MathF.Max(hi.y, p.y), MathF.Max(hi.z, p.z)));
 		}
 
-		/// <summary>Grows the box so that it holds the other box.</summary>
-		public void Encapsulate(Bounds o) { Encapsulate(o.min); Encapsulate(o.max); }
-
 		public void SetMinMax(Vector3 lo, Vector3 hi) { extents = (hi - lo) * 0.5f; center = lo + extents; }
 
 		/// <summary>Slab test of the ray (in front of its origin) against the box. On a hit, distance is

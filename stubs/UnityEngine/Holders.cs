@@ -136,14 +136,14 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		/// <summary>What was last played, with its volume, and when (scaled time).</summary>
+		/// <summary>What was last played, and when (scaled time).</summary>
 		public AudioClip lastPlayed;
-		public float lastVolume, lastPlayTime;
+		public float lastPlayTime;
 
 		public void Play() { Played(clip, volume, 0f); }
 		public void PlayOneShot(AudioClip c) { Played(c, volume, 0f); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { Played(c, volume * volumeScale, 0f); }
-		void Played(AudioClip c, float v, float delay) { lastPlayed = c; lastVolume = v; lastPlayTime = Time.time + delay; }
+		void Played(AudioClip c, float v, float delay) { lastPlayed = c; lastPlayTime = Time.time + delay; }
 	}
 
 	public struct AnimatorStateInfo
@@ -155,7 +155,6 @@ namespace UnityEngine
 	/// <summary>Remembers the state it was told to play or cross-fade to, and the triggers set.</summary>
 	public class Animator : Behaviour
 	{
-		public float speed = 1f;
 		string m_State = "";
 		public readonly List<string> Triggers = new List<string>();
 

@@ -36,8 +36,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
 		/// <summary>Destroyed at the end of the frame, as Unity does.</summary>
-		public static void Destroy(Object obj) { if (obj) Engine.QueueDestroy(obj, 0f); }
-		public static void Destroy(Object obj, float delay) { if (obj) Engine.QueueDestroy(obj, delay); }
+		public static void Destroy(Object obj) { if (obj) Engine.QueueDestroy(obj); }
 		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -87,7 +86,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public void SetActive(bool value)
@@ -124,15 +122,14 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 
 		/// <summary>Calls the method on every behaviour of this object, with the argument or with none.</summary>
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string method, object value = null)
 		{
 			bool found = false;
 			foreach (Component c in m_Components.ToArray())
 				if (c is MonoBehaviour) found |= Engine.Call(c, method, value);
-			if (!found && options == SendMessageOptions.RequireReceiver)
+			if (!found)
 				Debug.LogError("SendMessage " + method + " has no receiver on " + name);
 		}
-		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
@@ -151,7 +148,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object
 	{
@@ -163,12 +159,10 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string method, object value = null) { m_GameObject.SendMessage(method, value); }
@@ -316,9 +310,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tip) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
 	/// <summary>
 	/// Instantiate's copy: the hierarchy of game objects with their components; serialized fields

@@ -63,19 +63,11 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4;
-		static readonly HashSet<long> s_Ignored = new HashSet<long>();
 		static readonly HashSet<KeyValuePair<Collider, Collider>> s_Touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
-		/// <summary>Recorded only: bodies here do not push each other.</summary>
-		public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
-		{
-			long key = System.Math.Min(a, b) * 64L + System.Math.Max(a, b);
-			if (ignore) s_Ignored.Add(key); else s_Ignored.Remove(key);
-		}
+		/// <summary>Nothing to do: bodies here do not push each other.</summary>
+		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
 		{
 			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
@@ -144,7 +136,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour) Engine.Call(c, message, collision ? (object)new Collision { collider = a } : a);
 		}
 
-		internal static void Reset() { s_Ignored.Clear(); s_Touching.Clear(); }
+		internal static void Reset() { s_Touching.Clear(); }
 	}
 
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }

@@ -35,7 +35,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -197,7 +196,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return m_Task.IsCompleted; } }
-		public string error { get { return m_Task.IsFaulted ? m_Task.Exception.InnerException.Message : null; } }
 		public string text { get { return m_Task.Status == TaskStatus.RanToCompletion ? m_Task.Result : ""; } }
 	}
 }

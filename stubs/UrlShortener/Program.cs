@@ -1,6 +1,6 @@
 // Stands in for the web URL shortener service: a plain stand-in written for this project, not the
-// service. POST {"longUrl": "..."} answers {"kind","id","longUrl"} with id a short URL made here;
-// GET /<code> redirects (301) to the long URL. Loopback only; runs until killed.
+// service. POST {"longUrl": "..."} answers {"kind","id","longUrl"} with id a short URL made here.
+// Loopback only; runs until killed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,6 @@ listener.Prefixes.Add(prefix);
 listener.Start();
 Console.WriteLine("listening on " + prefix);
 
-var longByCode = new Dictionary<string, string>();
 var codeByLong = new Dictionary<string, string>();
 const string Digits = "0123456789abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
 
@@ -41,18 +40,11 @@ while (true)
 			{
 				// The code is the entry's number (from 1) in base 62.
 				code = "";
-				for (int n = longByCode.Count + 1; n > 0; n /= 62) code = Digits[n % 62] + code;
-				longByCode[code] = longUrl;
+				for (int n = codeByLong.Count + 1; n > 0; n /= 62) code = Digits[n % 62] + code;
 				codeByLong[longUrl] = code;
 			}
 			var answer = new Dictionary<string, string> { ["kind"] = "urlshortener#url", ["id"] = prefix + code, ["longUrl"] = longUrl };
 			Answer(res, 200, JsonSerializer.Serialize(answer));
-		}
-		else if (ctx.Request.HttpMethod == "GET" && longByCode.TryGetValue(ctx.Request.Url.AbsolutePath.TrimStart('/'), out string target))
-		{
-			res.StatusCode = 301;
-			res.RedirectLocation = target;
-			res.Close();
 		}
 		else Answer(res, 404, "{\"error\":\"not found\"}");
 	}
