@@ -44,7 +44,7 @@ public class ShopManager : MonoBehaviour {
 
 	public void Purchase(string id)
 	{
-		storeEventListener.Purchase(id);
+		storeEventListener.PurchaseProduct(id);
 	}
 
 	public void WatchAd()

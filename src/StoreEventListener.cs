@@ -29,7 +29,7 @@ public class StoreEventListener : MonoBehaviour
 		Billing.queryInventory(shopManager.ProductIds);
 	}
 
-	public void Purchase(string id)
+	public void PurchaseProduct(string id)
 	{
 		Billing.purchaseProduct(id);
 	}

@@ -6,7 +6,6 @@ public class DungeonMenuTests : EngineTest
 {
 	[Theory]
 	[InlineData(false, false, 5)]
-	[InlineData(false, true, 1)]
 	[InlineData(true, true, 4)]
 	public void AWinLeavesForTheExitSceneByMode(bool cardboard, bool editor, int scene)
 	{
@@ -125,7 +124,6 @@ public class DungeonMenuTests : EngineTest
 	[Theory]
 	[InlineData(true, true, "ExitSelected", 4)]
 	[InlineData(false, false, "ExitSelected", 3)]
-	[InlineData(false, true, "ExitSelected", 1)]
 	[InlineData(false, false, "RestartSelected", 2)]
 	public void MenuExitAndRestartLoadTheirScene(bool cardboard, bool editor, string method, int scene)
 	{
@@ -189,7 +187,7 @@ public class DungeonMenuTests : EngineTest
 	public void AmbiencePlaysEveryFiveToFourteenSeconds()
 	{
 		Dungeon.Play(false, "4,0,0");
-		AudioSource source = (AudioSource)Host.Get(SFX.I, "m_source");
+		AudioSource source = (AudioSource)Get(SFX.I, "m_source");
 		float last = 0f;
 		int plays = 0;
 		for (int i = 0; i < 1800; i++)

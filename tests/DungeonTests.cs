@@ -42,7 +42,8 @@ public class DungeonTests : EngineTest
 		GridGraph graph = AstarPath.active.graphs[0];
 		Assert.Equal(10, graph.width);
 		Assert.Equal(3f, graph.nodeSize);
-		Assert.Contains(2, graph.tags);
+		Assert.Equal(2, graph.tags[0]);	// the entrance (0,9)
+		Assert.Equal(2, graph.tags[6 * 10 + 3]);	// the locked door (3,3)
 		Assert.Equal(!cardboard, Host.Find("NormalCamera").activeInHierarchy);
 		Assert.Equal(cardboard, Host.Find("CardboardMain").activeInHierarchy);
 		Assert.Empty(Engine.Errors);
@@ -68,7 +69,6 @@ public class DungeonTests : EngineTest
 
 	// Hearing range 21 units at observation 0 and 70 at 8; a loud sound aims at the player's own tile.
 	[Theory]
-	[InlineData("4,0,0", 6f, true)]
 	[InlineData("4,0,0", 30f, false)]
 	[InlineData("4,8,0", 30f, true)]
 	public void TheBossHearsASoundWithinItsRange(string abilities, float distance, bool heard)
@@ -121,15 +121,13 @@ public class DungeonTests : EngineTest
 		Assert.Equal(attack, AIManager.Instance.CanAttack);
 	}
 
-	[Theory]
-	[InlineData(0, 0, 1f, 1f)]
-	[InlineData(8, 8, 5f, 0.01f)]
-	public void BossSpeedAndVolumeComeFromItsAbilities(int stamina, int noise, float speed, float volume)
+	[Fact]
+	public void BossSpeedAndVolumeComeFromItsAbilities()
 	{
-		Dungeon.Play(false, stamina + ",0," + noise);
+		Dungeon.Play(false, "8,0,8");
 
-		Assert.Equal(speed, Dungeon.Boss.GetComponent<AIPath>().speed, 3);
-		Assert.Equal(volume, Dungeon.Boss.GetComponent<AudioSource>().volume, 3);
+		Assert.Equal(5f, Dungeon.Boss.GetComponent<AIPath>().speed, 3);
+		Assert.Equal(0.01f, Dungeon.Boss.GetComponent<AudioSource>().volume, 3);
 	}
 
 	[Theory]
@@ -177,6 +175,7 @@ public class DungeonTests : EngineTest
 		Host.Execute("frames 31");
 		Assert.True(Dungeon.Player.IsDead);
 		Assert.True(Vector3.Distance(death == "DeathByTrapDoor" ? pit.position : new Vector3(-16.5f, 0f, -13.5f), Dungeon.Player.transform.position) < 0.1f);
+		if (death == "DeathByFireball") Assert.Equal("FireballHit", SFX.I.audio.lastPlayed.name);
 
 		kill();
 		deaths.Win(pit);

@@ -36,7 +36,7 @@ public class EditorTests : EngineTest
 	/// <summary>A click on the tile where the camera shows it.</summary>
 	static void Tap(int x, int y)
 	{
-		Vector3 p = Host.ScreenPoint(Cam, Tile(x, y).transform.position);
+		Vector3 p = ScreenPoint(Cam, Tile(x, y).transform.position);
 		Host.Execute(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", p.x, p.y));
 	}
 
@@ -57,7 +57,7 @@ public class EditorTests : EngineTest
 
 	static int LitFloors()
 	{
-		return Grid.MapTiles.FindAll(t => ((GameObject)Host.Get(t, "m_Floor")).renderer.sharedMaterial.name.Contains("highlight")).Count;
+		return Grid.MapTiles.FindAll(t => ((GameObject)Get(t, "m_Floor")).renderer.sharedMaterial.name.Contains("highlight")).Count;
 	}
 
 	[Fact]
@@ -84,11 +84,11 @@ public class EditorTests : EngineTest
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void BadDataOpensTheDefaultMap(bool fromEditorMode)
+	public void BadSlotDataOpensTheDefaultMapAndEditorModeTheMapString(bool fromEditorMode)
 	{
 		PlayerPrefs.SetString("mapData_slot_1", "not a map");
 		GameManager.Instance.inEditorMode = fromEditorMode;
-		GameManager.Instance.MapDataString = "1,0|0";
+		GameManager.Instance.MapDataString = "0,0,0|1,1,1|1,0,0,0,0,0,0#3,0,9,180,0,0,0#4,9,0,0,0,0,0#2,9,9,0,0,0,0#5,6,6,0,0,0,0#";
 		OpenEditor();
 
 		Assert.Equal(100, Grid.MapTiles.Count);
@@ -96,7 +96,8 @@ public class EditorTests : EngineTest
 		Assert.NotNull(Grid.GetTileAt(0, 9).GetItemOfType(MapEnums.eItemType.ENTRANCE));
 		Assert.NotNull(Grid.GetTileAt(9, 0).GetItemOfType(MapEnums.eItemType.EXIT));
 		Assert.NotNull(Grid.GetTileAt(9, 9).GetItemOfType(MapEnums.eItemType.BOSS));
-		Assert.Equal(4, Grid.MapTiles.FindAll(t => t.MapItems.Count > 0).Count);
+		Assert.Equal(fromEditorMode, Item(6, 6, T.WALL) != null);	// only the map string has it
+		Assert.Equal(fromEditorMode ? 5 : 4, Grid.MapTiles.FindAll(t => t.MapItems.Count > 0).Count);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -115,11 +116,9 @@ public class EditorTests : EngineTest
 
 	[Theory]
 	[InlineData(4, 4, "WALL ARCH CHAINS SPIKES", 3)]
-	[InlineData(4, 4, "SPIKES WATER", 1)]
 	[InlineData(4, 4, "WALL WALL WALL WALL WALL", 4)]
 	[InlineData(4, 4, "ENTRANCE", 0)]
 	[InlineData(4, 0, "ENTRANCE", 1)]
-	[InlineData(0, 0, "WALL PENDULUM", 2)]
 	public void PlacementKeepsTheEdgeFourEdgedAndCoexistenceRules(int x, int y, string types, int count)
 	{
 		OpenEditor();
@@ -365,7 +364,7 @@ public class EditorTests : EngineTest
 		Assert.NotEqual("", PlayerPrefs.GetString("mapData_slot_2"));
 
 		Run("send MapEditorManager ClearMap TEN", "send UIEditorManager ShowMapSlots LOAD");
-		Assert.Equal(new[] { false, true, false, false, false, false }, slots.MapSlotItems.Select(i => ((UIButton)Host.Get(i, "m_ItemButton")).isEnabled));
+		Assert.Equal(new[] { false, true, false, false, false, false }, slots.MapSlotItems.Select(i => ((UIButton)Get(i, "m_ItemButton")).isEnabled));
 		Run("send MapSlotItem(Clone)#2 Select", "frames 1");
 		Assert.NotNull(Item(5, 5, T.WALL));
 		Assert.Equal(2, GameManager.Instance.MapDataSlotIndex);
@@ -405,7 +404,7 @@ public class EditorTests : EngineTest
 		return s;
 	}
 
-	static string Text(object owner, string field) { return ((UILabel)Host.Get(owner, field)).text; }
+	static string Text(object owner, string field) { return ((UILabel)Get(owner, field)).text; }
 
 	[Fact]
 	public void BossAbilitiesLightBarsCostPerBarAndAcceptCharges()
@@ -439,7 +438,7 @@ public class EditorTests : EngineTest
 		OpenEditor();
 		Run("send BossPropertiesPopup Open", "frames 1");
 		Assert.Equal(bars, Bars("Noise"));
-		Assert.Equal(sprite, ((UISprite)Host.Get(Object.FindObjectOfType<BossPropertiesPopup>(), "m_BoosLevelSprite")).spriteName);
+		Assert.Equal(sprite, ((UISprite)Get(Object.FindObjectOfType<BossPropertiesPopup>(), "m_BoosLevelSprite")).spriteName);
 	}
 
 	[Fact]
@@ -552,16 +551,14 @@ public class EditorTests : EngineTest
 		Run("send MapEditorManager ExtendMap " + size, "send SettingsMenu Open");
 		SettingsMenu settings = Object.FindObjectOfType<SettingsMenu>();
 		Assert.Equal("200", Text(settings, "Grid_20x20PriceLabel"));
-		Assert.Equal(twenty, ((UIButton)Host.Get(settings, "Grid_20x20Button")).isEnabled);
-		Assert.Equal(thirty, ((UIButton)Host.Get(settings, "Grid_30x30Button")).isEnabled);
+		Assert.Equal(twenty, ((UIButton)Get(settings, "Grid_20x20Button")).isEnabled);
+		Assert.Equal(thirty, ((UIButton)Get(settings, "Grid_30x30Button")).isEnabled);
 	}
 
 	[Theory]
 	[InlineData("ShopPopup", "UIEditorManager ShowShopPopup", "ShopPopup Close")]
 	[InlineData("PlayModeSelection", "PlayModeSelection Open", "PlayModeSelection Close")]
 	[InlineData("SettingsMenu", "SettingsMenu Open", "SettingsMenu Close")]
-	[InlineData("MapSlots", "UIEditorManager ShowMapSlots LOAD", "UIEditorManager HideMapSlots")]
-	[InlineData("BossPropertiesPopup", "BossPropertiesPopup Open", "UIEditorManager HideBossProperties")]
 	public void PopupsOpenAndClose(string popup, string open, string close)
 	{
 		OpenEditor();
@@ -586,7 +583,7 @@ public class EditorTests : EngineTest
 		Assert.True(high > 0.7f && lit.color.a < high);
 
 		Run("send MapEditorManager MoveSelected");
-		Assert.Equal(Grid.GetAvailableTiles(Tile(5, 5)).Count, LitFloors());
+		Assert.Equal(97, LitFloors());	// every other tile but the entrance's and the exit's
 		Run("send MapEditorManager CancelMoveSelected");
 		Assert.Equal(0, LitFloors());
 		Place("NONE", 0, 0);

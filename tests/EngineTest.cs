@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +11,7 @@ public abstract class EngineTest
 	protected EngineTest()
 	{
 		Host.Start(null);
-		Random.InitState(1);
+		UnityEngine.Random.InitState(1);
 		Prime31.Billing.Reset();
 		UnityEngine.Advertisements.Advertisement.Reset();
 		ShareScoreController.HasIntent = false;
@@ -17,6 +19,27 @@ public abstract class EngineTest
 		UnityEngine.Analytics.Analytics.Events.Clear();
 		UnityEngine.Cloud.Analytics.UnityAnalytics.Events.Clear();
 		UnityEngine.Cloud.Analytics.UnityAnalytics.AppId = null;
+	}
+
+	/// <summary>Reads a field, public or private (for checks).</summary>
+	protected static object Get(object target, string field)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) return f.GetValue(target);
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+
+	/// <summary>The screen pixel a camera shows a world point at (the inverse of ScreenPointToRay).</summary>
+	protected static Vector3 ScreenPoint(Camera cam, Vector3 world)
+	{
+		Transform t = cam.transform;
+		Vector3 d = world - t.position;
+		float x = Vector3.Dot(d, t.right), y = Vector3.Dot(d, t.up), z = Vector3.Dot(d, t.forward);
+		float w = cam.orthographic ? cam.orthographicSize : z * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
+		return new Vector3((x / (w * cam.aspect) + 1f) * 0.5f * Screen.width, (y / w + 1f) * 0.5f * Screen.height, z);
 	}
 
 	/// <summary>A scene object holding a new component of T, woken as a scene wakes it.</summary>

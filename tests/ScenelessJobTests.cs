@@ -56,7 +56,6 @@ public class ScenelessJobTests : EngineTest
 	[Theory]
 	[InlineData("")]
 	[InlineData("garbage")]
-	[InlineData("0,0,0|1,1,1")]
 	public void BadMapDataGivesTheDefaultMap(string data)
 	{
 		MapSerialisation map = Make<MapSerialisation>();

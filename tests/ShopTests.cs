@@ -31,7 +31,7 @@ public class ShopTests : EngineTest
 		Host.Execute("send CoinsPack02 OnClick");
 		Assert.Equal(200, Coins);
 		Billing.AllowPurchases = true;
-		Host.Execute("send CoinsPack02 OnClick");
+		Host.Execute("send ShopManager Purchase com.example.coins.large");	// as a button wired by message: one purchase
 		Assert.Equal(700, Coins);
 		Assert.Equal(700, PlayerPrefs.GetInt("Coins"));
 		Assert.Empty(Engine.Errors);
