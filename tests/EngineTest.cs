@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +9,7 @@ public abstract class EngineTest
 	protected EngineTest()
 	{
 		Host.Start(null);
-		UnityEngine.Random.InitState(1);
+		Random.InitState(1);
 		Prime31.Billing.Reset();
 		UnityEngine.Advertisements.Advertisement.Reset();
 		ShareScoreController.HasIntent = false;
@@ -24,12 +22,7 @@ public abstract class EngineTest
 	/// <summary>Reads a field, public or private (for checks).</summary>
 	protected static object Get(object target, string field)
 	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f.GetValue(target);
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
+		return Host.Field(target, field).GetValue(target);
 	}
 
 	/// <summary>The screen pixel a camera shows a world point at (the inverse of ScreenPointToRay).</summary>

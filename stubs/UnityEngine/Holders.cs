@@ -140,10 +140,10 @@ namespace UnityEngine
 		public AudioClip lastPlayed;
 		public float lastPlayTime;
 
-		public void Play() { Played(clip, volume, 0f); }
-		public void PlayOneShot(AudioClip c) { Played(c, volume, 0f); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { Played(c, volume * volumeScale, 0f); }
-		void Played(AudioClip c, float v, float delay) { lastPlayed = c; lastPlayTime = Time.time + delay; }
+		public void Play() { Played(clip); }
+		public void PlayOneShot(AudioClip c) { Played(c); }
+		public void PlayOneShot(AudioClip c, float volumeScale) { Played(c); }
+		void Played(AudioClip c) { lastPlayed = c; lastPlayTime = Time.time; }
 	}
 
 	public struct AnimatorStateInfo

@@ -148,7 +148,6 @@ namespace UnityEngine
 		}
 	}
 
-
 	public class Component : Object
 	{
 		internal GameObject m_GameObject;
