@@ -246,10 +246,10 @@ public class MapTile : MonoBehaviour
 			Singleton<MapEditorManager>.Instance.ResetItemsOfType(item.Type);
 		}
 
-		// if 'placing dependency' and you've just added something to a map tile
-		if (Singleton<MapEditorManager>.Instance.isPlacingDependency)
+		// if 'placing dependency' and you've just moved the pending item to a map tile
+		if (Singleton<MapEditorManager>.Instance.isPlacingDependency && mapItem == Singleton<MapEditorManager>.Instance.DependantPairItem)
 		{
-			// While a pairing is pending, the item just added becomes the pending partner.
+			// While a pairing is pending, the moved copy of the pending item takes its place.
 			Singleton<MapEditorManager>.Instance.DependantPairItem = item;
 		}
 

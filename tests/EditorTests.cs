@@ -153,7 +153,10 @@ public class EditorTests : EngineTest
 		Assert.Equal(95, LitFloors());
 		Tap(0, 0);
 		Assert.Single(Tile(0, 0).MapItems);
-		Tap(3, 3);
+		Place("WALL", 5, 5);
+		Run("send MapEditorManager MoveSelected");
+		Tap(6, 6);	// moving another item while the door waits keeps the door waiting
+		Place("KEY", 3, 3);
 
 		MapItem door = Item(2, 2, T.DOOR_LOCKED), key = Item(3, 3, T.KEY);
 		Assert.Same(key, door.DependentChildMapItem);
