@@ -40,9 +40,9 @@ public class URLShortner : MonoBehaviour
 		var www = new WWW(URL, bytes, headers);
 		yield return www;
 	
-		// The response must contain an "id" key. If it does not, this line throws and OnComplete
-		// is never called.
-		ShortURL = JsonReader.Deserialize<Dictionary<string,string>>(www.text)["id"];
+		// A failed request leaves ShortURL null and still calls OnComplete. A successful response
+		// must contain an "id" key. If it does not, this line throws and OnComplete is never called.
+		ShortURL = string.IsNullOrEmpty(www.error) ? JsonReader.Deserialize<Dictionary<string,string>>(www.text)["id"] : null;
 
 		if ( OnComplete != null ) 
 			OnComplete();

@@ -198,6 +198,14 @@ public class MenuTests : EngineTest
 				for (int i = 0; i < 500 && !done; i++) { Engine.Step(); Thread.Sleep(10); }
 				Assert.True(done);
 				Assert.Equal("http://127.0.0.1:" + port + "/1", shortener.ShortURL);
+
+				server.Kill();
+				server.WaitForExit(5000);
+				done = false;
+				shortener.Shorten("https://example.org/another").OnComplete = () => done = true;	// the server is gone
+				for (int i = 0; i < 500 && !done; i++) { Engine.Step(); Thread.Sleep(10); }
+				Assert.True(done);
+				Assert.Null(shortener.ShortURL);
 			}
 			finally { server.Kill(); server.WaitForExit(5000); }
 		}

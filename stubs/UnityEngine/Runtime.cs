@@ -189,13 +189,18 @@ namespace UnityEngine
 			m_Task = Send(request);
 		}
 
-		static async Task<string> Send(HttpRequestMessage request)
+		string m_Error;
+
+		async Task<string> Send(HttpRequestMessage request)
 		{
 			HttpResponseMessage response = await s_Client.SendAsync(request).ConfigureAwait(false);
+			if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 		}
 
 		public bool isDone { get { return m_Task.IsCompleted; } }
+		/// <summary>Null unless the request failed or the server answered an error status.</summary>
+		public string error { get { return !m_Task.IsCompleted ? null : m_Task.IsFaulted ? m_Task.Exception.GetBaseException().Message : m_Error; } }
 		public string text { get { return m_Task.Status == TaskStatus.RanToCompletion ? m_Task.Result : ""; } }
 	}
 }
