@@ -105,7 +105,7 @@ public class UIMainGameManager: Singleton<UIMainGameManager> {
         if (isMenuVROpen)
             return;
                 
-        foreach (var deadObj in FindObjectsOfType<DeadRemover>())
+        foreach (var deadObj in Resources.FindObjectsOfTypeAll<DeadRemover>())
             deadObj.gameObject.SetActive(true);
                 
         // Pause is deferred until the swing ends; the game is unpaused now so the tween and the

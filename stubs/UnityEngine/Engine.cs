@@ -151,11 +151,11 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static List<Object> FindAll(Type type)
+		internal static List<Object> FindAll(Type type, bool includeInactive = false)
 		{
 			List<Object> list = new List<Object>();
 			foreach (GameObject go in LiveObjects())
-				if (go.activeInHierarchy)
+				if (includeInactive || go.activeInHierarchy)
 				{
 					if (type.IsInstanceOfType(go)) list.Add(go);
 					foreach (Component c in go.m_Components) if (type.IsInstanceOfType(c)) list.Add(c);
