@@ -77,8 +77,8 @@ public class GameTimer
     /// </summary>
     public void UpdateTimer()
     {
-        //checks if timer has been started
-        if (startTime != -1)
+        //checks if timer has been started and is not paused, so a pause freezes the time
+        if (startTime != -1 && !isPaused)
             elapsedTime = Time.time - startTime - pauseTotalTime;
     }
 

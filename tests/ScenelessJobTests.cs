@@ -14,10 +14,13 @@ public class ScenelessJobTests : EngineTest
 
 		timer.StartTimer();
 		Engine.Frames(60);
+		timer.UpdateTimer();
 		timer.Pause();
 		Engine.Frames(30);
 		timer.Pause();
 		Engine.Frames(30);
+		timer.UpdateTimer();
+		Assert.Equal(2f, timer.GetElapsedTime(), 3);	// frozen while paused
 		timer.Unpause();
 		Engine.Frames(15);
 		timer.UpdateTimer();
