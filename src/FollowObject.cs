@@ -14,7 +14,7 @@ public class FollowObject : MonoBehaviour {
 		transform.position = new Vector3 (toFollow.position.x, 
 		                                  toFollow.position.y,
 		                                  toFollow.position.z);
-		}
 		transform.position += offset;
+		}
 		}
 	}

@@ -164,6 +164,9 @@ public class MenuTests : EngineTest
 		Assert.Equal(10, shadow.GetComponent<MeshRenderer>().sortingOrder);
 		Assert.Equal(8, Object.FindObjectOfType<ParticleRenderer>().sortingOrder);
 		Assert.Equal(new Vector3(3f, 5f, 2f), Host.Find("MainLight").transform.position);
+		Host.Find("MainLight").GetComponent<FollowObject>().toFollow = null;
+		Host.Execute("frames 2");
+		Assert.Equal(new Vector3(3f, 5f, 2f), Host.Find("MainLight").transform.position);	// stays put without a target
 
 		ReCalcCubeTexture wall = System.Array.Find(Object.FindObjectsOfType<ReCalcCubeTexture>(), r => r.transform.localScale.y > 1f);
 		Assert.Equal(new Vector2(1f, 5f / 3f), wall.GetComponent<MeshFilter>().sharedMesh.uv[3]);
