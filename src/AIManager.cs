@@ -110,7 +110,7 @@ public class AIManager : Singleton<AIManager>
         var f2 = m_PlayerController.forward;
         // Heights are flattened so that distance and angles are measured on the floor plane only.
         p1.y = p2.y = 1;
-        diff1.y = f2.y = f2.y = 0;
+        diff1.y = f1.y = f2.y = 0;
         mag1 = diff1.magnitude;
         // This is 0 when the boss faces the player directly. Vector3.Angle is never negative, so
         // the "> -10" checks below always pass.

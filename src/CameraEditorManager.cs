@@ -352,6 +352,7 @@ public class CameraEditorManager : Singleton<CameraEditorManager>
                     panningDeltaPosition = Vector2.zero;
 
                     CancelInvoke("inv_EnableCameraPan");
+                    enableCameraPan = false;
                     // Panning starts only 0.08 seconds after touch-down, so a quick tap can act as
                     // a selection without moving the camera.
                     Invoke("inv_EnableCameraPan", 0.08f);
