@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene 2's win, blink, gaze, menus, items and ambience, on the jobs map of <see cref="Dungeon"/>.</summary>
+/// <summary>Scene 2's win, blink, gaze, menus, items and ambience, on the test map of <see cref="Dungeon"/>.</summary>
 public class DungeonMenuTests : EngineTest
 {
 	[Theory]

@@ -185,7 +185,7 @@ public class DungeonTests : EngineTest
 	}
 }
 
-/// <summary>Plays a jobs map in scene 2: entrance (0,9) turned 180 with a treasure, exit, boss (9,9),
+/// <summary>Plays a test map in scene 2: entrance (0,9) turned 180 with a treasure, exit, boss (9,9),
 /// wall (4,4), chains (1,9) and (1,8), pendulum (2,8), door (0,7).</summary>
 static class Dungeon
 {

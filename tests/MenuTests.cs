@@ -10,7 +10,7 @@ using UnityEngine.Analytics;
 using Object = UnityEngine.Object;
 using Xunit;
 
-/// <summary>The menu (3) and transition (4) scenes, ads and analytics, the small behaviours and the URL shortener (M1, M2, M4, M5, M7).</summary>
+/// <summary>The menu (3) and transition (4) scenes, ads and analytics, the small behaviours and the URL shortener.</summary>
 public class MenuTests : EngineTest
 {
 	static bool Enabled(string button) { return Host.Find(button).GetComponent<UIButton>().isEnabled; }

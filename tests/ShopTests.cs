@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>The shop of the editor scene: prices, purchases, restore, level buttons and the ad button (M3).</summary>
+/// <summary>The shop of the editor scene: prices, purchases, restore, level buttons and the ad button.</summary>
 public class ShopTests : EngineTest
 {
 	static void OpenShop()

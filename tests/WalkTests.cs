@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Walking by taps in scene 2 (G11), onto traps and the exit (G12).</summary>
+/// <summary>Walking by taps in scene 2, onto traps and the exit.</summary>
 public class WalkTests : EngineTest
 {
 	static PlayerController Player { get { return Dungeon.Player; } }

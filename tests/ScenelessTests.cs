@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs that need no scene: the game timer (M6), map data (M8) and the editor's coins (E14).</summary>
-public class ScenelessJobTests : EngineTest
+/// <summary>What needs no scene: the game timer, map data and the editor's coins.</summary>
+public class ScenelessTests : EngineTest
 {
 	[Fact]
 	public void GameTimerCountsRunningTimeLessPauses()
