@@ -468,11 +468,7 @@ public class CameraEditorManager : Singleton<CameraEditorManager>
         {
             if (Input.GetMouseButtonDown(0))
             {
-                var mousePosition1 = new Vector2();
-                mousePosition1.x = Input.mousePosition.x;
-                mousePosition1.y = Input.mousePosition.y;
-
-                panningStartPosition = mousePosition1;
+                panningStartPosition = Input.mousePosition;
                 panningDeltaPosition = Vector2.zero;
 
                 CancelInvoke("inv_EnableCameraPan");
@@ -487,12 +483,10 @@ public class CameraEditorManager : Singleton<CameraEditorManager>
             }
             else if (Input.GetMouseButton(0) && enableCameraPan)
             {
-                var mousePosition2 = new Vector2();
-                mousePosition2.x = Input.mousePosition.x;
-                mousePosition2.y = Input.mousePosition.y;
+                Vector2 mousePosition = Input.mousePosition;
 
-                panningDeltaPosition = panningStartPosition - mousePosition2;
-                panningStartPosition = mousePosition2;
+                panningDeltaPosition = panningStartPosition - mousePosition;
+                panningStartPosition = mousePosition;
             }
         }
 
@@ -500,22 +494,16 @@ public class CameraEditorManager : Singleton<CameraEditorManager>
         {
             if (Input.GetMouseButtonDown(2))
             {
-                var mousePosition3 = new Vector2();
-                mousePosition3.x = Input.mousePosition.x;
-                mousePosition3.y = Input.mousePosition.y;
-
-                rotatingStartPosition = mousePosition3;
+                rotatingStartPosition = Input.mousePosition;
                 rotatingDeltaPosition = Vector2.zero;
             }
 
             if (Input.GetMouseButton(2))
             {
-                var mousePosition4 = new Vector2();
-                mousePosition4.x = Input.mousePosition.x;
-                mousePosition4.y = Input.mousePosition.y;
+                Vector2 mousePosition = Input.mousePosition;
 
-                rotatingDeltaPosition = rotatingStartPosition - mousePosition4;
-                rotatingStartPosition = mousePosition4;
+                rotatingDeltaPosition = rotatingStartPosition - mousePosition;
+                rotatingStartPosition = mousePosition;
                 isRotating = true;
             }
             else
@@ -532,11 +520,7 @@ public class CameraEditorManager : Singleton<CameraEditorManager>
             // quarter turn; the drag left and right directions map to opposite turns.
             if (rotatingDeltaPosition.x < -40f)
             {
-                var mousePosition1 = new Vector2();
-                mousePosition1.x = Input.mousePosition.x;
-                mousePosition1.y = Input.mousePosition.y;
-
-                rotatingStartPosition = mousePosition1;
+                rotatingStartPosition = Input.mousePosition;
                 rotatingDeltaPosition = Vector2.zero;
 
                 m_cameraRotationY += 90f;
@@ -550,11 +534,7 @@ public class CameraEditorManager : Singleton<CameraEditorManager>
             }
             else if (rotatingDeltaPosition.x > 40f)
             {
-                var mousePosition2 = new Vector2();
-                mousePosition2.x = Input.mousePosition.x;
-                mousePosition2.y = Input.mousePosition.y;
-
-                rotatingStartPosition = mousePosition2;
+                rotatingStartPosition = Input.mousePosition;
                 rotatingDeltaPosition = Vector2.zero;
 
                 m_cameraRotationY -= 90f;

@@ -35,10 +35,10 @@ public class EnvironmentSerialisation : MapSerialisation {
 		List<MapItemInformation> mapItems = GetMapItems();
 		for (int i = 0; i < mapItems.Count; i++) {
 			EnvironmentItemInformation itemInformation;
-			itemInformation.type = (EnvironmentEnums.eItemType)(int)mapItems[i].type;
+			itemInformation.type = (EnvironmentEnums.eItemType)mapItems[i].type;
 			itemInformation.position = mapItems[i].position;
 			itemInformation.rotation = mapItems[i].rotation;
-			itemInformation.dependancyType = (EnvironmentEnums.eItemType)(int)mapItems[i].dependancyType;
+			itemInformation.dependancyType = (EnvironmentEnums.eItemType)mapItems[i].dependancyType;
 			itemInformation.dependancyPosition = mapItems[i].dependancyPosition;
 			m_EnvironmentItemsData.Add(itemInformation);
 		}

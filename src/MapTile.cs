@@ -443,7 +443,7 @@ public class MapTile : MonoBehaviour
 	public MapItem GetItemOfType(MapEnums.eItemType itemType, bool whichHasAvailableDependencySlot = false)
 	{
 		// NONE never matches an item.
-		if (MapItems.Count == 0 || itemType == global::MapEnums.eItemType.NONE)
+		if (MapItems.Count == 0 || itemType == MapEnums.eItemType.NONE)
 			return null;
 		for (int i = 0; i < MapItems.Count; i++)
 		{

@@ -26,12 +26,9 @@ public class StareManager : Singleton<StareManager>
 
         // Only objects on the gaze layer can be hit, so items are highlighted only when looked at
         // directly.
-        var layerMask = 0;
-
-        layerMask = 1 << LayerMask.NameToLayer("LookTimerCollisionObjects");
+        var layerMask = 1 << LayerMask.NameToLayer("LookTimerCollisionObjects");
 
         RaycastHit hit;
-        hit = new RaycastHit();
 
        
         Ray viewRay = new Ray();

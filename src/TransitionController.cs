@@ -76,32 +76,22 @@ public class TransitionController : MonoBehaviour
 	/// </summary>
 	public static int CalculateExitScene ()
 	{
-		int n = 1;
-
 		if (GameManager.Instance.hasJustWon == true && GameManager.Instance.inEditorMode == true) {
-			n = 1;
-			
-			return n;
+			return 1;
 		}
 		
 		if (GameManager.Instance.hasJustWon == true && GameManager.Instance.inEditorMode == false) {
 			ShareScoreController.HasIntent = false;
-			n = 5;
-			
-			return n;
+			return 5;
 		}
 		if (GameManager.Instance.hasJustWon == false && GameManager.Instance.inEditorMode == true) {
-			n = 1;
-			
-			return n;
+			return 1;
 		}
 		if (GameManager.Instance.hasJustWon == false && GameManager.Instance.inEditorMode == false) {
 			ShareScoreController.HasIntent = false;
-			n = 3;
-			
-			return n;
+			return 3;
 		}
-		return n;
+		return 1;
 }
 
 }
