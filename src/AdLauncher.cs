@@ -31,15 +31,15 @@ public class AdLauncher : MonoBehaviour
 			bool result = true;
 
 		ShowOptions options = new ShowOptions();
-			options.resultCallback = (ShowResult) =>{
+			options.resultCallback = (showResult) =>{
 
-				switch (ShowResult)
+				switch (showResult)
 				{
 				// Only a finished view pays 50 coins; skipped or failed views pay nothing.
 				case ShowResult.Finished:
 						Analytics.CustomEvent("WatchedAd");
-							int coins2 = PlayerPrefs.GetInt("Coins");
-							PlayerPrefs.SetInt("Coins",coins2+50);
+							int coins = PlayerPrefs.GetInt("Coins");
+							PlayerPrefs.SetInt("Coins",coins+50);
 					result=true;
 						break;
 					case ShowResult.Failed:

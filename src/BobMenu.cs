@@ -26,12 +26,12 @@ public class BobMenu : MonoBehaviour {
 			return;
 		}
 
-		var angle = Mathf.Cos(Time.time * swaySpeed);
-		angle *=  baseSwayAmount;
+		var sway = Mathf.Cos(Time.time * swaySpeed);
+		sway *=  baseSwayAmount;
 		
-		Vector3 rot = target.position;
-		rot.y = baseSwayAmount * 2f + angle - 1f;
-		target.position = rot;
+		Vector3 pos = target.position;
+		pos.y = baseSwayAmount * 2f + sway - 1f;
+		target.position = pos;
 	}
 
 	void OnDestroy() {

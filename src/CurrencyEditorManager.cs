@@ -85,24 +85,24 @@ public class CurrencyEditorManager : Singleton<CurrencyEditorManager>
     /// </summary>
     public int GetCoinsUsedForBossAbilities()
     {
-        int i = 0;
+        int coins = 0;
 
         if( Singleton<MapEditorManager>.Instance.BossAbilities.stamina > 1)
         {
-            i += (Singleton<MapEditorManager>.Instance.BossAbilities.stamina - 1) * (int)Singleton<MapEditorManager>.Instance.MapPrices.GetPriceFor(MapEnums.ePriceType.BOSS_ABILITY_BAR);
+            coins += (Singleton<MapEditorManager>.Instance.BossAbilities.stamina - 1) * (int)Singleton<MapEditorManager>.Instance.MapPrices.GetPriceFor(MapEnums.ePriceType.BOSS_ABILITY_BAR);
         }
 
         if (Singleton<MapEditorManager>.Instance.BossAbilities.observation > 1)
         {
-            i += (Singleton<MapEditorManager>.Instance.BossAbilities.observation - 1) * (int)Singleton<MapEditorManager>.Instance.MapPrices.GetPriceFor(MapEnums.ePriceType.BOSS_ABILITY_BAR);
+            coins += (Singleton<MapEditorManager>.Instance.BossAbilities.observation - 1) * (int)Singleton<MapEditorManager>.Instance.MapPrices.GetPriceFor(MapEnums.ePriceType.BOSS_ABILITY_BAR);
         }
 
         if (Singleton<MapEditorManager>.Instance.BossAbilities.noise > 1)
         {
-            i += (Singleton<MapEditorManager>.Instance.BossAbilities.noise - 1) * (int)Singleton<MapEditorManager>.Instance.MapPrices.GetPriceFor(MapEnums.ePriceType.BOSS_ABILITY_BAR);
+            coins += (Singleton<MapEditorManager>.Instance.BossAbilities.noise - 1) * (int)Singleton<MapEditorManager>.Instance.MapPrices.GetPriceFor(MapEnums.ePriceType.BOSS_ABILITY_BAR);
         }
 
-        return i;
+        return coins;
     }
 
     public void AddRemoveCoins(int coins)

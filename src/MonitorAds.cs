@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class MonitorAds : MonoBehaviour {
 
-	private AdManager adManger;
+	private AdManager adManager;
 	private UIButton button;
 
 	// Use this for initialization
 	void Start () {
 	
-		adManger = FindObjectOfType<AdManager>();
+		adManager = FindObjectOfType<AdManager>();
 		button = GetComponent<UIButton>();
 
 	}
@@ -17,7 +17,7 @@ public class MonitorAds : MonoBehaviour {
 	void Update () {
 	
 		// Polled every frame so the button turns on as soon as an ad is loaded.
-		if (adManger.HasAdAvailable())
+		if (adManager.HasAdAvailable())
 		{
 			button.isEnabled = true;
 		}
