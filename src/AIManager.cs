@@ -268,8 +268,7 @@ public class AIManager : Singleton<AIManager>
 
 	public void UpdateGraphs(int tag, Bounds b)
 	{
-		GraphUpdateObject guo;
-		guo = new GraphUpdateObject(b);
+		GraphUpdateObject guo = new GraphUpdateObject(b);
 		guo.modifyTag = true;
 		guo.setTag = tag;
 		// Only node tags change. Walkability is not rescanned.
@@ -333,8 +332,7 @@ public class AIManager : Singleton<AIManager>
 
 
 
-        EnvironmentTile tile = null;
-        tile = EnvironmentGenerator.Instance.GetTileAt(x, y);
+        EnvironmentTile tile = EnvironmentGenerator.Instance.GetTileAt(x, y);
         if (tile == null)
         {
             // Falls back to a random tile when the faced cell is outside the grid.

@@ -14,8 +14,7 @@ public static class CloneTool
             go.transform.localScale = original.transform.localScale;
             go.transform.localRotation = original.transform.localRotation;
             // Returns the component on the copy, not on the original.
-            var t = go.GetComponent<T>();
-            return t;
+            return go.GetComponent<T>();
         }
 
         public static void CloneAdd<T>(T original, Transform parent, List<T> list)
