@@ -237,7 +237,7 @@ public class MapSerialisation : MonoBehaviour {
 		if (andSaveToPlayerPrefs) {
 			// The key uses the current slot index from GameManager, so MapDataSlotIndex must be
 			// set before saving; MapSlotItem.Refresh reads the same "mapData_slot_" + index key.
-			PlayerPrefs.SetString("mapData_slot_" + Singleton<GameManager>.Instance.MapDataSlotIndex, m_mapDataString.ToString());
+			PlayerPrefs.SetString("mapData_slot_" + Singleton<GameManager>.Instance.MapDataSlotIndex, m_mapDataString);
 			
 			PlayerPrefs.Save ();
 		}
